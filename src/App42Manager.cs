@@ -62,8 +62,9 @@ public class App42Manager : MonoBehaviour
     /// <summary>
     /// Saves user score
     /// </summary>
-    public void SaveScore()
+    public void SaveScore(double newScore)
     {
+        gameScore = newScore;
         scoreBoardService = serviceAPI.BuildScoreBoardService();
         // Scores are stored under the Facebook ID, the same ID the leaderboard callback compares
         // each entry against.
@@ -210,6 +211,40 @@ public class GetTopNRankersFromFacebookCallBack : App42CallBack
             // in any order.
             App42Manager.Instance.DoDownloadFBPicture(((Game)response).GetScoreList()[i].GetFacebookProfile().GetPicture(), i);
         }
+    }
+
+    public void OnException(Exception e)
+    {
+        Debug.Log("Exception : " + e);
+    }
+}
+
+/// <summary>
+/// Callback for linking the Facebook account
+/// </summary>
+public class LinkAccountCallBack : App42CallBack
+{
+    public void OnSuccess(object response)
+    {
+        App42Manager.Instance.haveAccount = true;
+        Debug.Log("Facebook account linked");
+    }
+
+    public void OnException(Exception e)
+    {
+        Debug.Log("Exception : " + e);
+    }
+}
+
+/// <summary>
+/// Callback for saving user score
+/// </summary>
+public class SaveScoreCallBack : App42CallBack
+{
+    public void OnSuccess(object response)
+    {
+        // The saved score becomes the online score that later results are compared against.
+        FacebookManager.Instance.fbUserScore = ((Game)response).GetScoreList()[0].GetValue();
     }
 
     public void OnException(Exception e)

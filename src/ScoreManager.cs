@@ -60,7 +60,7 @@ public class ScoreManager : MonoBehaviour
                 // A tie with the Facebook score is also sent to App42.
                 if (newScore >= FacebookManager.Instance.fbUserScore)
                 {
-                    App42Manager.Instance.SaveScore();
+                    App42Manager.Instance.SaveScore(newScore);
                 }
             }
         }
