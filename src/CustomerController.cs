@@ -143,6 +143,9 @@ public class CustomerController : MonoBehaviour
     {
         customerStartFavFoodID = Database.Instance.foodResourceList[newFavFoodID].foodID;
         customerStartFavFoodIcon.sprite = Database.Instance.foodResourceList[newFavFoodID].foodIcon;
+        // GenerateFoodChance reads the favourite from the shared entry, as SetCustomerRandomFood
+        // writes it there.
+        Database.Instance.customerResourceList[customerID].customerStartFavFoodID = customerStartFavFoodID;
     }
 
     /// <summary>

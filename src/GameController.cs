@@ -170,6 +170,7 @@ public class GameController : MonoBehaviour
 
         isGameStart = false;
         isGameOver = false;
+        isLose = false;
         loadingPanel.transform.localPosition = new Vector2(1000, 2000);
 
         GetCustomerResource();
@@ -412,6 +413,8 @@ public class GameController : MonoBehaviour
 
     public void GetCustomerResource()
     {
+        // Cleared first, so a replay in place does not seat the same customer twice.
+        currentCustomerIDAry.Clear();
         for (int i = 0; i < Database.Instance.customerResourceList.Count; i++)
         {
             currentCustomerIDAry.Add(Database.Instance.customerResourceList[i].customerID);
@@ -1021,6 +1024,7 @@ public class GameController : MonoBehaviour
         }
         trailEffect.transform.localPosition = Vector3.zero;
         trailEffect.transform.localScale = Vector3.one;
+        trailEffect.GetComponent<EffectParticleController>().meatTargetObj = meatTargetObj;
 
         trailEffect.SetActive(true);
     }
@@ -1042,6 +1046,10 @@ public class GameController : MonoBehaviour
         smokeParticle.transform.position = targetPos.transform.position;
         smokeParticle.transform.SetParent(SmokeEffectParent.transform);
         smokeParticle.transform.localScale = Vector3.one;
+        // The smoke covers the pot, so it hands clicks and drags to the food and drops to the pot.
+        EffectParticleController smokeEffect = smokeParticle.GetComponent<EffectParticleController>();
+        smokeEffect.meatTargetObj = meatTargetObj;
+        smokeEffect.potTargetObj = potTargetObj;
         smokeParticle.SetActive(true);
     }
 

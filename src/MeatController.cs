@@ -344,7 +344,6 @@ public class MeatController : MonoBehaviour, IPointerClickHandler, IBeginDragHan
         objFrontHP = -4;
         objBackHP = -4;
         isSpoiled = false;
-        onGrill = false;
         gameObject.SetActive(true);
         transform.localScale = new Vector3(1, 1, 1); // reset scale
         isAddedScore = false;
@@ -352,8 +351,7 @@ public class MeatController : MonoBehaviour, IPointerClickHandler, IBeginDragHan
         // be dragged right away.
         canvasGroup.blocksRaycasts = false;
         isSpoiled = false;
-        // onGrill was just set false above, so this branch never runs and any pending StartGril
-        // invoke is not cancelled here.
+        // A food sent back to the pool while it was grilling stops cooking here.
         if (onGrill == true)
         {
             IsOffPot();
