@@ -49,6 +49,40 @@ public abstract class Play : IDisposable
         return Commands.Find(name).GetComponent<T>();
     }
 
+    protected static string Output(Action action)
+    {
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return output.ToString();
+    }
+
+    /// <summary>The food at a place (a slot or a pot), as the example's drag finds it.</summary>
+    protected static MeatController FoodAt(string place)
+    {
+        Transform slot = Obj(place).transform;
+        return slot.childCount == 0 ? null : slot.GetChild(0).GetComponent<MeatController>();
+    }
+
+    /// <summary>Makes the food in NewMeatSlot the customer's favourite, cooked to the given doneness, and serves it.</summary>
+    protected static void ServeFavourite(int customer, float doneness = 3)
+    {
+        MeatController food = FoodAt("NewMeatSlot");
+        food.SetMeat(GameController.Instance.CustomerSlot[customer].customerStartFavFoodID);
+        food.canvasGroup.blocksRaycasts = true;
+        food.objFrontHP = doneness;
+        food.objBackHP = doneness;
+        Do("drag NewMeatSlot Customer" + customer, "wait 0.3");
+    }
+
     protected static FacebookAccount SignIn(string id)
     {
         FacebookAccount account = FacebookSignIn.Add(id, "token-" + id, "Player " + id);
