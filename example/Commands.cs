@@ -242,9 +242,10 @@ public static class Commands
         }
         Text label = go.GetComponent<Text>();
         TMP_Text tmp = go.GetComponent<TMP_Text>();
-        if (label != null || tmp != null)
+        TextMesh mesh = go.GetComponent<TextMesh>();
+        if (label != null || tmp != null || mesh != null)
         {
-            text.Append(" \"").Append(label != null ? label.text : tmp.text).Append('"');
+            text.Append(" \"").Append(label != null ? label.text : tmp != null ? tmp.text : mesh.text).Append('"');
         }
         Image image = go.GetComponent<Image>();
         if (image != null && image.sprite != null)

@@ -1010,6 +1010,13 @@ public class GameController : MonoBehaviour
             if(obj.transform.parent != ObjectPooler.Instance.transform) { 
             obj.transform.SetParent(ObjectPooler.Instance.transform);
             obj.SetActive(false);
+            // A fly sent back while it was still flying is free again, or FlyGenerate's loop
+            // would wait on it for ever.
+            FlyController fly = obj.GetComponent<FlyController>();
+            if (fly)
+            {
+                fly.flyLifeTime = -999;
+            }
             }
 
         }

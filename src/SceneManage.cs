@@ -119,6 +119,9 @@ public class SceneManage : MonoBehaviour
 
     public void ReloadScene()
     {
+        // The last round's food, smoke and flies go back to the pool first, as when the Game scene
+        // is loaded again.
+        GameController.Instance.ClearObjPooler();
         GameController.Instance.SetGame();
     }
 

@@ -59,4 +59,17 @@ public class FlyTests : Play
         Assert.All(flies, f => Assert.Equal(-999, f.flyLifeTime));
         Assert.Equal(0, game.flyInGameCount);
     }
+
+    [Fact]
+    public void AFlyStillLeavingWhenTheRoundIsLeftIsFreeForTheNextRound()
+    {
+        PlayStage(1, 1);
+        Do("wait 59.95");
+        FlyController[] flies = ObjectPooler.Instance.pooledObjects.Select(o => o.GetComponent<FlyController>()).Where(f => f != null).ToArray();
+        Assert.Contains(flies, f => f.gameObject.activeSelf && f.flyLifeTime != -999);
+        Do("click ReloadButton", "wait 1.1");
+        Assert.All(flies, f => Assert.Equal(-999, f.flyLifeTime));
+        Do("click StartStageButton", "wait 20");
+        Assert.True(GameController.Instance.flyQuantity < 4);
+    }
 }

@@ -182,8 +182,11 @@ public class StageTests : Play
         GameController game = GameController.Instance;
         Do("click StartStageButton", "wait 64");
         Assert.Equal("Fail", Line(0));
-        Do("click ReplayButton");
+        Do("drag NewMeatSlot Pot0", "click ReplayButton");
         Assert.Same(game, GameController.Instance);
+        Assert.Null(FoodAt("Pot0"));
+        Assert.Equal(1, Obj("NewMeatSlot").transform.childCount);
+        Assert.Equal(1, Obj("NextMeatSlot").transform.childCount);
         Assert.Equal(Database.Instance.customerResourceList.Count, game.currentCustomerIDAry.Distinct().Count());
         Assert.Equal(Database.Instance.customerResourceList.Count, game.currentCustomerIDAry.Count);
         Assert.True(Obj("StartStageButton").activeInHierarchy);
