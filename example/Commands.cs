@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The player's typed commands: wait S, click NAME, drag NAME TARGET, swipe up|down|left|right|tap,
-/// keys F V, show [NAME]. Each but wait and show takes one frame.
+/// keys F V, show [NAME]. Click, drag and keys take one frame, a swipe two (press, then release).
 /// </summary>
 public static class Commands
 {

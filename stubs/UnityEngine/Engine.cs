@@ -132,14 +132,7 @@ namespace UnityEngine
                 }
                 else if (now >= inv.due - 1e-6 && invokes.Contains(inv))
                 {
-                    if (inv.repeat >= 0)
-                    {
-                        inv.due += Math.Max(inv.repeat, 1e-3);
-                    }
-                    else
-                    {
-                        invokes.Remove(inv);
-                    }
+                    inv.due += Math.Max(inv.repeat, 1e-3);
                     Call(inv.owner, inv.method, null);
                 }
             }
