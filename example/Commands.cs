@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Text;
 using TMPro;
 using UnityEngine;
@@ -9,6 +11,7 @@ using UnityEngine.UI;
 /// <summary>
 /// The player's typed commands: wait S, click NAME, drag NAME TARGET, swipe up|down|left|right|tap,
 /// keys F V, show [NAME]. Click, drag and keys take one frame, a swipe two (press, then release).
+/// After each but show, what has come into view or changed on the screen is printed, a line each.
 /// </summary>
 public static class Commands
 {
@@ -23,6 +26,13 @@ public static class Commands
         {
             return;
         }
+        if (words[0] == "show")
+        {
+            Console.Write(Show(words.Length > 1 ? words[1] : null));
+            return;
+        }
+        // After each other command, what has newly come into view or changed on the screen.
+        HashSet<string> before = new HashSet<string>(Screen(Engine.Roots()).Select(line => line.path + line.details));
         try
         {
             switch (words[0])
@@ -43,9 +53,6 @@ public static class Commands
                     Input.ReleaseKeys(Array.ConvertAll(words[1..], k => Enum.Parse<KeyCode>(k, true)));
                     Engine.RunFrame();
                     break;
-                case "show":
-                    Console.Write(Show(words.Length > 1 ? words[1] : null));
-                    break;
                 default:
                     Console.WriteLine("unknown command: " + line);
                     break;
@@ -59,6 +66,13 @@ public static class Commands
         {
             // As in Unity, a script's exception is logged and the game goes on.
             Console.WriteLine(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
+        }
+        foreach ((int depth, string path, string details) in Screen(Engine.Roots()))
+        {
+            if (!before.Contains(path + details))
+            {
+                Console.WriteLine("+ " + path + details);
+            }
         }
     }
 
@@ -214,28 +228,35 @@ public static class Commands
     public static string Show(string name)
     {
         StringBuilder text = new StringBuilder();
-        if (name == null)
+        if (name == null || FindOrSay(name) != null)
         {
-            foreach (GameObject root in Engine.Roots())
+            foreach ((int depth, string path, string details) in Screen(name == null ? Engine.Roots() : new[] { Find(name) }))
             {
-                Describe(root, 0, text);
+                text.Append(' ', depth * 2).Append(path.Substring(path.LastIndexOf('/') + 1)).Append(details).Append('\n');
             }
-        }
-        else if (FindOrSay(name) != null)
-        {
-            Describe(Find(name), 0, text);
         }
         return text.ToString();
     }
 
-    static void Describe(GameObject go, int depth, StringBuilder text)
+    /// <summary>Each object that the player sees under the tops: its depth, its path and what it shows.</summary>
+    static List<(int depth, string path, string details)> Screen(IEnumerable<GameObject> tops)
+    {
+        List<(int, string, string)> lines = new List<(int, string, string)>();
+        foreach (GameObject top in tops)
+        {
+            Describe(top, top.name, 0, lines);
+        }
+        return lines;
+    }
+
+    static void Describe(GameObject go, string path, int depth, List<(int, string, string)> lines)
     {
         Vector3 position = go.transform.position;
         if (!go.activeInHierarchy || Math.Abs(position.x) > halfWidth || Math.Abs(position.y) > halfHeight)
         {
             return;
         }
-        text.Append(' ', depth * 2).Append(go.name);
+        StringBuilder text = new StringBuilder();
         if (go.transform.localPosition != Vector3.zero)
         {
             text.Append(" at ").Append(position);
@@ -262,10 +283,11 @@ public static class Commands
         {
             text.Append(" (disabled)");
         }
-        text.Append('\n');
+        lines.Add((depth, path, text.ToString()));
         for (int i = 0; i < go.transform.childCount; i++)
         {
-            Describe(go.transform.GetChild(i).gameObject, depth + 1, text);
+            GameObject child = go.transform.GetChild(i).gameObject;
+            Describe(child, path + "/" + child.name, depth + 1, lines);
         }
     }
 }

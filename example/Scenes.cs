@@ -25,11 +25,20 @@ public static class Scenes
         {
             UnityEngine.Random.InitState(seed.Value);
         }
-        Engine.SceneBuilders["Init"] = BuildInit;
-        Engine.SceneBuilders["Main"] = BuildMain;
-        Engine.SceneBuilders["Game"] = BuildGame;
-        Engine.SceneBuilders["Benchmark03"] = BuildBenchmark;
+        Register("Init", BuildInit);
+        Register("Main", BuildMain);
+        Register("Game", BuildGame);
+        Register("Benchmark03", BuildBenchmark);
         Engine.LoadScene(firstScene);
+    }
+
+    static void Register(string scene, Action build)
+    {
+        Engine.SceneBuilders[scene] = () =>
+        {
+            Console.WriteLine("scene " + scene + " at " + Time.time.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + " s");
+            build();
+        };
     }
 
     /// <summary>A blank placeholder sprite with the art's name.</summary>

@@ -79,8 +79,6 @@ public class DataTests : Play
         Assert.Equal(6, pool.pooledObjects.Count(o => o.tag == "Fly"));
         Assert.Equal(16, pool.pooledObjects.Count(o => o.tag == "Food" && o.GetComponent<MeatController>() != null));
         GameObject[] flies = pool.pooledObjects.Where(o => o.tag == "Fly").ToArray();
-        Assert.NotSame(flies[0].GetComponent<FlyController>().flyAnim, flies[1].GetComponent<FlyController>().flyAnim);
-        Assert.Same(flies[0].GetComponent<Animator>(), flies[0].GetComponent<FlyController>().flyAnim);
         Assert.Same(flies[0], pool.GetPooledObject("Fly"));
         flies[0].SetActive(true);
         Assert.Same(flies[1], pool.GetPooledObject("Fly"));

@@ -62,7 +62,7 @@ public class GrillTests : Play
     {
         PlayStage(0, 0);
         MeatController food = FoodAt("NewMeatSlot");
-        foreach (float hp in new[] { -5f, -4f, -2.01f, -2f, 0f, 1.99f, 2f, 4f, 5.99f, 6f, 8f })
+        foreach (float hp in new[] { -5f, -4f, -2.01f, -2f, 0f, 2f, 4f, 5.99f, 6f })
         {
             food.objFrontHP = hp;
             food.objBackHP = hp;

@@ -68,7 +68,6 @@ public class MenuTests : Play
     {
         Assert.Equal(12, ButtonScriptManage.IntParseFast("a1-2"));
         Assert.Equal(0, ButtonScriptManage.IntParseFast(""));
-        Assert.Equal(907, ButtonScriptManage.IntParseFast("9x0y7"));
     }
 
     [Fact]

@@ -14,6 +14,11 @@ namespace UnityEngine
         {
             get { return 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30); }
         }
+
+        public static float time
+        {
+            get { return (float)Engine.now; }
+        }
     }
 
     public enum KeyCode
