@@ -31,14 +31,31 @@ public static class Commands
             Console.Write(Show(words.Length > 1 ? words[1] : null));
             return;
         }
-        // After each other command, what has newly come into view or changed on the screen.
-        HashSet<string> before = new HashSet<string>(Screen(Engine.Roots()).Select(line => line.path + line.details));
+        float seconds = 0;
+        KeyCode[] keys = null;
+        string[] swipes = { "up", "down", "left", "right", "tap" };
+        bool readable = words[0] switch
+        {
+            "wait" => words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds),
+            "click" => words.Length == 2,
+            "drag" => words.Length == 3,
+            "swipe" => words.Length == 2 && swipes.Contains(words[1]),
+            "keys" => words.Length > 1 && TryKeys(words[1..], out keys),
+            _ => false
+        };
+        if (!readable)
+        {
+            Console.WriteLine("cannot read: " + line);
+            return;
+        }
+        // After the command, what has newly come into view or changed on the screen.
+        HashSet<string> before = new HashSet<string>(Screen(Engine.Roots()).Select(l => l.path + l.details));
         try
         {
             switch (words[0])
             {
                 case "wait":
-                    Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+                    Engine.Run(seconds);
                     break;
                 case "click":
                     Click(words[1]);
@@ -49,18 +66,11 @@ public static class Commands
                 case "swipe":
                     Swipe(words[1]);
                     break;
-                case "keys":
-                    Input.ReleaseKeys(Array.ConvertAll(words[1..], k => Enum.Parse<KeyCode>(k, true)));
+                default:
+                    Input.ReleaseKeys(keys);
                     Engine.RunFrame();
                     break;
-                default:
-                    Console.WriteLine("unknown command: " + line);
-                    break;
             }
-        }
-        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
-        {
-            Console.WriteLine("cannot read: " + line);
         }
         catch (Exception e)
         {
@@ -74,6 +84,19 @@ public static class Commands
                 Console.WriteLine("+ " + path + details);
             }
         }
+    }
+
+    static bool TryKeys(string[] names, out KeyCode[] keys)
+    {
+        keys = new KeyCode[names.Length];
+        for (int i = 0; i < names.Length; i++)
+        {
+            if (!Enum.TryParse(names[i], true, out keys[i]))
+            {
+                return false;
+            }
+        }
+        return true;
     }
 
     /// <summary>The active object with the name, else any live one, else null.</summary>
@@ -212,11 +235,9 @@ public static class Commands
             case "right":
                 to = new Vector3(200, 0, 0);
                 break;
-            case "tap":
+            default:
                 to = from;
                 break;
-            default:
-                throw new ArgumentException(direction);
         }
         Input.PressMouse(from);
         Engine.RunFrame();
