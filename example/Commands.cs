@@ -154,9 +154,10 @@ public static class Commands
         }
         Button button = go.GetComponent<Button>();
         IPointerClickHandler[] handlers = go.GetComponents<IPointerClickHandler>();
-        if (button == null && handlers.Length == 0 && FoodAt(go) != null)
+        GameObject food = FoodAt(go);
+        if (button == null && handlers.Length == 0 && food != null)
         {
-            handlers = FoodAt(go).GetComponents<IPointerClickHandler>();
+            handlers = food.GetComponents<IPointerClickHandler>();
         }
         if (!go.activeInHierarchy || (button != null && !button.interactable))
         {
@@ -249,9 +250,10 @@ public static class Commands
     public static string Show(string name)
     {
         StringBuilder text = new StringBuilder();
-        if (name == null || FindOrSay(name) != null)
+        GameObject top = name == null ? null : FindOrSay(name);
+        if (name == null || top != null)
         {
-            foreach ((int depth, string path, string details) in Screen(name == null ? Engine.Roots() : new[] { Find(name) }))
+            foreach ((int depth, string path, string details) in Screen(name == null ? Engine.Roots() : new[] { top }))
             {
                 text.Append(' ', depth * 2).Append(path.Substring(path.LastIndexOf('/') + 1)).Append(details).Append('\n');
             }
