@@ -194,6 +194,7 @@ public class GameController : MonoBehaviour
         GenerateFoodChance();
 
         gameStageScore = 0;
+        ScoreManager._score = 0;
         flyGenerateTime = 0;
 
         foreach (CustomerController obj in CustomerSlot)

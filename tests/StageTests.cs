@@ -173,7 +173,10 @@ public class StageTests : Play
         Do("wait 60", "click NextStageButton", "wait 1.1");
         Assert.Equal("Stage 2", GameController.Instance.gameStageName);
 
-        Do("click StartStageButton", "wait 64", "click ReloadButton", "wait 1.1");
+        // The game-over score is this round's, not the last round's.
+        Do("click StartStageButton", "wait 65");
+        Assert.Equal("0", Get<TextMeshProUGUI>("GameOverScore").text);
+        Do("click ReloadButton", "wait 1.1");
         Assert.Equal("Game", Engine.ActiveScene);
         Assert.Equal("Stage 2", GameController.Instance.gameStageName);
         Assert.Equal(0, GameController.Instance.gameStageScore);
