@@ -15,6 +15,7 @@ using Xunit;
 public abstract class Play : IDisposable
 {
     readonly string prefs = Path.Combine(Path.GetTempPath(), "grill-test-" + Guid.NewGuid() + ".json");
+    readonly string cloud = Path.Combine(Path.GetTempPath(), "grill-cloud-" + Guid.NewGuid() + ".json");
 
     protected Play()
     {
@@ -22,13 +23,14 @@ public abstract class Play : IDisposable
         ScoreManager.bestScore = 0;
         ScoreManager._score = 0;
         FacebookSignIn.Reset();
-        App42Cloud.Reset();
+        App42Cloud.FilePath = cloud;
         Monetization.Reset();
     }
 
     public void Dispose()
     {
         File.Delete(prefs);
+        File.Delete(cloud);
     }
 
     protected static void Do(params string[] commands)

@@ -1,9 +1,12 @@
 // Replacement for the App42 cloud SDK (not the real SDK or its servers): the services the game calls,
-// working on scores and account links kept in memory for this run. Every call answers its callback at
-// once, computed from what was saved and linked.
+// working on scores and account links kept in a file, as the cloud keeps them between sessions:
+// APP42_FILE, else App42Cloud.json in the working folder. Every call answers its callback at once,
+// computed from what was saved and linked.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 using com.shephertz.app42.paas.sdk.csharp.game;
 using com.shephertz.app42.paas.sdk.csharp.social;
 using com.shephertz.app42.paas.sdk.csharp.user;
@@ -39,16 +42,34 @@ namespace com.shephertz.app42.paas.sdk.csharp
         }
     }
 
-    /// <summary>The cloud's memory: saved scores, in order, and user names linked to Facebook accounts.</summary>
+    /// <summary>The cloud's file: saved scores, in order, and user names linked to Facebook accounts (id, name, picture).</summary>
     public static class App42Cloud
     {
-        internal static readonly List<(string game, string user, double value)> scores = new List<(string, string, double)>();
-        internal static readonly Dictionary<string, FacebookAccount> links = new Dictionary<string, FacebookAccount>();
+        public static string FilePath = Environment.GetEnvironmentVariable("APP42_FILE") ?? "App42Cloud.json";
 
-        public static void Reset()
+        internal class SavedScore
         {
-            scores.Clear();
-            links.Clear();
+            public string game;
+            public string user;
+            public double value;
+        }
+
+        internal class Data
+        {
+            public List<SavedScore> scores = new List<SavedScore>();
+            public Dictionary<string, FacebookAccount> links = new Dictionary<string, FacebookAccount>();
+        }
+
+        static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
+
+        internal static Data Load()
+        {
+            return File.Exists(FilePath) ? JsonSerializer.Deserialize<Data>(File.ReadAllText(FilePath), options) : new Data();
+        }
+
+        internal static void Save(Data data)
+        {
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(data, options));
         }
     }
 }
@@ -73,7 +94,9 @@ namespace com.shephertz.app42.paas.sdk.csharp.social
                 callBack.OnException(new Exception("Invalid Facebook access token"));
                 return;
             }
-            App42Cloud.links[userName] = account;
+            App42Cloud.Data data = App42Cloud.Load();
+            data.links[userName] = new FacebookAccount { Id = account.Id, Name = account.Name, Picture = account.Picture };
+            App42Cloud.Save(data);
             callBack.OnSuccess(new FacebookProfile(account));
         }
     }
@@ -145,21 +168,24 @@ namespace com.shephertz.app42.paas.sdk.csharp.game
 
     public class ScoreBoardService
     {
-        static FacebookProfile ProfileOf(string userName)
+        static FacebookProfile ProfileOf(App42Cloud.Data data, string userName)
         {
-            return App42Cloud.links.TryGetValue(userName, out FacebookAccount account) ? new FacebookProfile(account) : null;
+            return data.links.TryGetValue(userName, out FacebookAccount account) ? new FacebookProfile(account) : null;
         }
 
         public void SaveUserScore(string gameName, string userName, double gameScore, App42CallBack callBack)
         {
-            App42Cloud.scores.Add((gameName, userName, gameScore));
-            callBack.OnSuccess(new Game(new List<Score> { new Score(gameScore, ProfileOf(userName)) }));
+            App42Cloud.Data data = App42Cloud.Load();
+            data.scores.Add(new App42Cloud.SavedScore { game = gameName, user = userName, value = gameScore });
+            App42Cloud.Save(data);
+            callBack.OnSuccess(new Game(new List<Score> { new Score(gameScore, ProfileOf(data, userName)) }));
         }
 
         /// <summary>Every score the user saved in the game, oldest first; none is an exception.</summary>
         public void GetScoresByUser(string gameName, string userName, App42CallBack callBack)
         {
-            List<Score> found = App42Cloud.scores.Where(s => s.game == gameName && s.user == userName).Select(s => new Score(s.value, ProfileOf(userName))).ToList();
+            App42Cloud.Data data = App42Cloud.Load();
+            List<Score> found = data.scores.Where(s => s.game == gameName && s.user == userName).Select(s => new Score(s.value, ProfileOf(data, userName))).ToList();
             if (found.Count == 0)
             {
                 callBack.OnException(new Exception("No scores found for user " + userName + " in game " + gameName));
@@ -176,9 +202,10 @@ namespace com.shephertz.app42.paas.sdk.csharp.game
                 callBack.OnException(new Exception("Invalid Facebook access token"));
                 return;
             }
-            List<Score> top = App42Cloud.scores.Where(s => s.game == gameName && App42Cloud.links.ContainsKey(s.user))
+            App42Cloud.Data data = App42Cloud.Load();
+            List<Score> top = data.scores.Where(s => s.game == gameName && data.links.ContainsKey(s.user))
                 .GroupBy(s => s.user)
-                .Select(g => new Score(g.Max(s => s.value), ProfileOf(g.Key)))
+                .Select(g => new Score(g.Max(s => s.value), ProfileOf(data, g.Key)))
                 .OrderByDescending(s => s.GetValue())
                 .Take(max)
                 .ToList();
