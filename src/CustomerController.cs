@@ -120,15 +120,15 @@ public class CustomerController : MonoBehaviour
     }
 
     /// <summary>
-    /// The retry loop compares a list index against stored foodIDs. It only excludes the current
-    /// foods when foodID equals the index.
+    /// The retry loop compares the drawn entry's foodID against the stored foodIDs, so the new
+    /// favourite is never the current favourite or the disliked food.
     /// </summary>
     public void GenerateNewFavFood()
     {
         int randID = -199;
 
         randID = Random.Range(0, Database.Instance.foodResourceList.Count);
-        while (randID == customerStartFavFoodID || randID == customerStartDisFavFoodID)
+        while (Database.Instance.foodResourceList[randID].foodID == customerStartFavFoodID || Database.Instance.foodResourceList[randID].foodID == customerStartDisFavFoodID)
         {
             randID = Random.Range(0, Database.Instance.foodResourceList.Count);
         }
@@ -143,6 +143,7 @@ public class CustomerController : MonoBehaviour
     {
         customerStartFavFoodID = Database.Instance.foodResourceList[newFavFoodID].foodID;
         customerStartFavFoodIcon.sprite = Database.Instance.foodResourceList[newFavFoodID].foodIcon;
+        customerStartFavFoodName.text = Database.Instance.foodResourceList[newFavFoodID].foodName;
         // GenerateFoodChance reads the favourite from the shared entry, as SetCustomerRandomFood
         // writes it there.
         Database.Instance.customerResourceList[customerID].customerStartFavFoodID = customerStartFavFoodID;
@@ -225,6 +226,10 @@ public class CustomerController : MonoBehaviour
                         if (!meatController.isSpoiled)
                         {
                             customerFaverPoint += 0.5f;
+                            if (customerFaverPoint >= 10)
+                            {
+                                customerFaverPoint = 10;
+                            }
                         }
                     }
 
@@ -239,6 +244,7 @@ public class CustomerController : MonoBehaviour
                     {
                         customerFaverPoint += -0.5f;
                     }
+                    GameController.Instance.gameStageRawBurntFoodCount++;
                     if (meatController.foodID == customerStartDisFavFoodID)
                     {
                         GameController.Instance.gameStageDisFavFoodCount += 1;
@@ -256,9 +262,6 @@ public class CustomerController : MonoBehaviour
                     // --- Makanan yg belum matang ---
                     // --- Makanan BURNT / Overcook ---
                 }
-
-                // This counter goes up on every serve, whether the food was cooked, raw or burnt.
-                GameController.Instance.gameStageRawBurntFoodCount++;
 
                 // A spoiled serve loses 4 mood points with no clamp here. For example, a mood of 2
                 // drops to -2, which CustomerFavPointCheck then treats as left.

@@ -138,7 +138,7 @@ public class EffectParticleController : MonoBehaviour, IPointerClickHandler, IBe
             case SelectedEffect.Fly:
                 if (flyObj)
                 {
-                    if (meatTargetObj != null)
+                    if (potTargetObj != null)
                     {
                         potTargetObj.GetComponent<PotController>().OnDrop(eventData);
                     }

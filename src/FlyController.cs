@@ -88,6 +88,12 @@ public class FlyController : MonoBehaviour
         // Exiting takes priority every frame and also runs when the game is not started.
         if (comeOutGame || !GameController.Instance.isGameStart)
         {
+            // A round that stops sends the fly out as an ended life does: to an exit point picked once.
+            if (!comeOutGame)
+            {
+                comeOutGame = true;
+                doOneTime = true;
+            }
             MoveToExit();
         }
     }
@@ -222,6 +228,8 @@ public class FlyController : MonoBehaviour
             if(currentTargetObj.GetComponent<MeatController>().isSpoiled)
             {
                 RemoveTargeObj(currentTargetObj);
+                // When none is left unspoiled, the fly has no target.
+                currentTargetObj = null;
                 FindTarget();
             }
         }
@@ -258,6 +266,12 @@ public class FlyController : MonoBehaviour
                 isIdle = true;
                 flyAnim.SetTrigger("isIdle");
             }
+        }
+        else
+        {
+            // No unspoiled food to fly to: the fly idles and thinks again.
+            isFly = false;
+            isIdle = true;
         }
         
     }

@@ -259,6 +259,9 @@ public class GameController : MonoBehaviour
         gameStageFavFoodPersonCondition = -99;
 
         gameStageTextConditionsList.Clear();
+        // The last round's food conditions and their slots go too, so a replay lists only its own.
+        gameStageFoodConditionList.Clear();
+        foodConditionUIIDList.Clear();
 
         ClearGameConditions();
 
@@ -354,7 +357,7 @@ public class GameController : MonoBehaviour
 
     bool AnimatorIsPlaying()
     {
-        return gameStageTextConditionsUIList[7].textConditionsUIAnim.GetCurrentAnimatorStateInfo(0).length > gameStageTextConditionsUIList[7].textConditionsUIAnim.GetCurrentAnimatorStateInfo(0).normalizedTime;
+        return gameStageTextConditionsUIList[7].textConditionsUIAnim.GetCurrentAnimatorStateInfo(0).normalizedTime < 1f;
     }
 
     public void ShowGameConditions(int startTextID)
@@ -381,9 +384,9 @@ public class GameController : MonoBehaviour
                     txtCondition.textConditionsUIObj.SetActive(false);
                     if (txtCondition.textConditionsUIAnim != null)
                     {
-                        // The reset to Default is sent only while the state's length still exceeds
-                        // its normalized time, that is, while it counts as playing.
-                        if (txtCondition.textConditionsUIAnim.GetCurrentAnimatorStateInfo(0).length > txtCondition.textConditionsUIAnim.GetCurrentAnimatorStateInfo(0).normalizedTime)
+                        // The reset to Default is sent only while the state has not yet run one
+                        // whole clip (normalized time under 1), that is, while it counts as playing.
+                        if (txtCondition.textConditionsUIAnim.GetCurrentAnimatorStateInfo(0).normalizedTime < 1f)
                         {
                             txtCondition.textConditionsUIAnim.SetTrigger("Default");
                         }
@@ -404,6 +407,7 @@ public class GameController : MonoBehaviour
                 if (txtCondition.textConditionsUIObj.activeSelf)
                 {
                     while (temp < gameStageTextConditionsList.Count) { 
+                        temp++;
                     }
                     
                     txtCondition.textConditionsUIAnim.SetTrigger("ShowCorrect");
@@ -662,7 +666,7 @@ public class GameController : MonoBehaviour
             generateFoodObj.transform.SetParent(nextMeatSlot.transform);
             // The food is created in the next slot first and moved to the current slot only when
             // that one is empty.
-            transform.position = nextMeatSlot.transform.position;
+            generateFoodObj.transform.position = nextMeatSlot.transform.position;
             foodObjMeatController = generateFoodObj.GetComponent<MeatController>();
             foodObjMeatController.SetMeat(generateNum);
 
@@ -689,12 +693,17 @@ public class GameController : MonoBehaviour
 
     IEnumerator WaitForGenerateFoodChance()
     {
-        // Waits 2 seconds, then spawns whatever generateNum holds at that time.
+        // Waits 2 seconds; an ID still outside the food table is drawn again instead of spawned.
         yield return new WaitForSeconds(2.0f);
+        if (generateNum < 0 || generateNum >= Database.Instance.foodResourceList.Count)
+        {
+            GenerateNewFood();
+            yield break;
+        }
 
         generateFoodObj = ObjectPooler.Instance.GetPooledObject("Food");
         generateFoodObj.transform.SetParent(nextMeatSlot.transform);
-        transform.position = nextMeatSlot.transform.position;
+        generateFoodObj.transform.position = nextMeatSlot.transform.position;
         foodObjMeatController = generateFoodObj.GetComponent<MeatController>();
         foodObjMeatController.SetMeat(generateNum);
 

@@ -326,6 +326,11 @@ public class MeatController : MonoBehaviour, IPointerClickHandler, IBeginDragHan
         {
             transform.position = startPos;
             this.transform.SetParent(startParent);
+            // OnDrag took it off the heat; back on its pot it cooks again.
+            if (startParent.gameObject.tag == "Pot")
+            {
+                IsOnPot();
+            }
         }
     }
     #endregion dragndrop

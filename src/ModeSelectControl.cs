@@ -68,10 +68,10 @@ public class ModeSelectControl : MonoBehaviour
         // throws.
         maxstageID = selectGameModeResources.gameStageResourcesList.Count;
         // Starting layout: button 0 shows the last stage, button 1 the current one (0), and button
-        // 2 the next. With a single stage, stageID + 1 is out of range.
+        // 2 the next, wrapping to 0 with a single stage.
         ChangeStageButtonDetail(0, maxstageID - 1);
         ChangeStageButtonDetail(1, stageID);
-        ChangeStageButtonDetail(2, stageID + 1);
+        ChangeStageButtonDetail(2, (stageID + 1) % maxstageID);
         StartCoroutine(WaitForStageSet());
     }
     IEnumerator WaitForStageSet()
@@ -117,12 +117,13 @@ public class ModeSelectControl : MonoBehaviour
             secondPressPos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
 
             currentSwipe = new Vector2(secondPressPos.x - firstPressPos.x, secondPressPos.y - firstPressPos.y);
-            // After Normalize both parts lie in [-1, 1], so the ±3 x limits always pass and only
-            // the sign of y decides. A tap with no movement leaves a zero vector and does nothing.
+            // After Normalize both parts lie in [-1, 1]. A vertical swipe needs |x| < 0.5, about 30
+            // degrees either side of vertical. A tap with no movement leaves a zero vector and does
+            // nothing.
             currentSwipe.Normalize();
             // Up swipe: next stage, both counters wrap. With 3 stages, stageID goes 2 to 0 while
             // animID goes 4 to 0.
-            if (currentSwipe.y > 0 && currentSwipe.x > -3f && currentSwipe.x < 3f)
+            if (currentSwipe.y > 0 && currentSwipe.x > -0.5f && currentSwipe.x < 0.5f)
             {
                 stageID++;
                 if (stageID >= maxstageID)
@@ -136,7 +137,7 @@ public class ModeSelectControl : MonoBehaviour
                 }
                 StageGoDownWards();
             }
-            if (currentSwipe.y < 0 && currentSwipe.x > -3f && currentSwipe.x < 3f)
+            if (currentSwipe.y < 0 && currentSwipe.x > -0.5f && currentSwipe.x < 0.5f)
             {
                 stageID--;
                 if (stageID < 0)

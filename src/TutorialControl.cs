@@ -62,9 +62,8 @@ public class TutorialControl : MonoBehaviour {
                 HideTextPanel2();
             }
         } else {
-            if (tutorialTextPanel[1].transform.localPosition != Vector3.zero) {
-                ShowTextPanel2(currentImageID);
-            }
+            // Shown even when the panel is already up, so the caption is this tutorial's.
+            ShowTextPanel2(currentImageID);
             // Any non-zero position counts as hidden. This spot differs from the (-750, -750) used
             // by the swipe code.
             tutorialButtonTextShowPanel.transform.localPosition = new Vector3(3000f, 2500f, 0f);

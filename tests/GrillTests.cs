@@ -55,6 +55,13 @@ public class GrillTests : Play
         Do("drag NewMeatSlot Pot0");
         Assert.Same(next, FoodAt("NewMeatSlot"));
         Assert.Same(food, FoodAt("Pot0"));
+
+        // A cooking food dragged onto a full pot snaps back to its own and cooks on.
+        Do("drag NewMeatSlot Pot1", "wait 1.05", "drag Pot1 Pot0");
+        Assert.Same(next, FoodAt("Pot1"));
+        float hp = next.objBackHP;
+        Do("wait 1.05");
+        Assert.Equal(hp + (next.isBack ? steps[next.foodName].up : steps[next.foodName].down), next.objBackHP, 3);
     }
 
     [Fact]
@@ -105,7 +112,8 @@ public class GrillTests : Play
         Do("wait 0.5");
         Assert.Equal("Score : 10000", Get<Text>("ScoreText").text);
         Assert.Equal(1, GameController.Instance.generateFoodList[fav].foodserveCount);
-        Assert.Equal(1, GameController.Instance.gameStageRawBurntFoodCount);
+        // Cooked food is not counted as raw or burnt.
+        Assert.Equal(0, GameController.Instance.gameStageRawBurntFoodCount);
         Assert.Equal(6f, customer.customerFavorSlider.value);
 
         // A raw disliked food; the score text follows 0.75 s after the effect.
@@ -118,6 +126,7 @@ public class GrillTests : Play
         Do("wait 0.75");
         Assert.Equal("Score : 5000", Get<Text>("ScoreText").text);
         Assert.Equal(1, GameController.Instance.gameStageDisFavFoodCount);
+        Assert.Equal(1, GameController.Instance.gameStageRawBurntFoodCount);
 
         // Five favourites bring a new favourite.
         for (int i = 0; i < 4; i++)
@@ -126,6 +135,7 @@ public class GrillTests : Play
         }
         Assert.NotEqual(fav, customer.customerStartFavFoodID);
         Assert.Equal(customer.customerStartFavFoodID, Database.Instance.customerResourceList[customer.customerID].customerStartFavFoodID);
+        Assert.Equal(Database.Instance.foodResourceList[customer.customerStartFavFoodID].foodName, customer.customerStartFavFoodName.text);
 
         // A customer who left ignores what is served; the food snaps back.
         customer.customerFaverPoint = 0;
@@ -162,6 +172,7 @@ public class GrillTests : Play
             (other, 3, 3, false, 2, 5000 - 3500, 2.5f),
             (other, 3, 3, false, 0.9f, 5000 - 5000, 1.4f),
             (other, 3, 3, false, 7.5f, 5000 + 2500, 8),
+            (other, 3, 3, false, 10, 5000 + 5000, 10),
         };
         foreach (var c in cases)
         {
@@ -283,5 +294,7 @@ public class GrillTests : Play
         flyEffect.flyObj = flyEffect.GetComponent<FlyController>();
         flyEffect.OnPointerClick(data);
         Assert.NotEqual(side, next.isBack);
+        // With no pot under it, it takes no drop.
+        flyEffect.OnDrop(data);
     }
 }

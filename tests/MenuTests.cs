@@ -99,6 +99,12 @@ public class MenuTests : Play
         Assert.Equal(0, picker.stageID);
         Assert.Equal(0, picker.animID);
         Assert.Equal("Stage 2", Text("StageButton2"));
+        // A mostly sideways drag is no swipe up.
+        Input.PressMouse(Vector3.zero);
+        Engine.RunFrame();
+        Input.ReleaseMouse(new Vector3(200, 20, 0));
+        Engine.RunFrame();
+        Assert.Equal(0, picker.stageID);
 
         // SwipeNew reads the same swipes through SwipeController.
         SwipeNew(picker.SwipeNew, new Vector3(0, 200, 0));
@@ -107,6 +113,11 @@ public class MenuTests : Play
         Assert.Equal(0, picker.stageID);
         SwipeNew(picker.SwipeNew, new Vector3(200, 10, 0));
         Assert.Equal(0, picker.stageID);
+
+        // A mode of one stage shows it on the three buttons.
+        Database.Instance.gameModeResourcesList[1].gameStageResourcesList.RemoveRange(1, 2);
+        picker.GetModeID(1);
+        Assert.Equal(new[] { "Free 1", "Free 1", "Free 1" }, new[] { Text("StageButton0"), Text("StageButton1"), Text("StageButton2") });
     }
 
     [Fact]
@@ -131,6 +142,9 @@ public class MenuTests : Play
         Assert.False(Obj("CaptionText").activeSelf);
         Do("swipe tap");
         Assert.True(Obj("CaptionText").activeSelf);
+        // Another tutorial opened over the caption shows its own.
+        Do("click TutorialButton2");
+        Assert.Equal("Flies spoil the food they sit on.", Get<TextMeshProUGUI>("CaptionText").text);
 
         // Tutorial 0's first image shows the button text panel and no caption.
         Do("click TutorialButton0", "wait 0.3");

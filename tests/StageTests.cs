@@ -192,6 +192,8 @@ public class StageTests : Play
         Assert.Equal(1, Obj("NextMeatSlot").transform.childCount);
         Assert.Equal(Database.Instance.customerResourceList.Count, game.currentCustomerIDAry.Distinct().Count());
         Assert.Equal(Database.Instance.customerResourceList.Count, game.currentCustomerIDAry.Count);
+        // Stage 2's one food condition keeps its one slot.
+        Assert.Single(game.foodConditionUIIDList);
         Assert.True(Obj("StartStageButton").activeInHierarchy);
         Do("click StartStageButton", "wait 3.1");
         game.gameStageScore = 6000;
