@@ -40,7 +40,7 @@ public class Database : MonoBehaviour
 
     [Header("TextResource")]
     public List<TextTypeResource> textTypeResourcesList = new List<TextTypeResource>();
-    public Dictionary<string, TextTypeResource> dictNameTotextXVResourcesList = new Dictionary<string, TextTypeResource>();
+    public Dictionary<string, TextTypeResource> dictNameTotextTypeResourcesList = new Dictionary<string, TextTypeResource>();
 
     public static Database Instance
     {
