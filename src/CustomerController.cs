@@ -89,11 +89,8 @@ public class CustomerController : MonoBehaviour
         customerName.text = Database.Instance.customerResourceList[customerID].customerName + "";
         CustomerImageCheck();
 
-        int randFavFoodID = -199;
-        int randDisFavFoodID = -199;
-
-        randFavFoodID = Random.Range(0, Database.Instance.foodResourceList.Count);
-        randDisFavFoodID = Random.Range(0, Database.Instance.foodResourceList.Count);
+        int randFavFoodID = Random.Range(0, Database.Instance.foodResourceList.Count);
+        int randDisFavFoodID = Random.Range(0, Database.Instance.foodResourceList.Count);
         while (randDisFavFoodID == randFavFoodID)
         {
             randDisFavFoodID = Random.Range(0, Database.Instance.foodResourceList.Count);
@@ -125,9 +122,7 @@ public class CustomerController : MonoBehaviour
     /// </summary>
     public void GenerateNewFavFood()
     {
-        int randID = -199;
-
-        randID = Random.Range(0, Database.Instance.foodResourceList.Count);
+        int randID = Random.Range(0, Database.Instance.foodResourceList.Count);
         while (Database.Instance.foodResourceList[randID].foodID == customerStartFavFoodID || Database.Instance.foodResourceList[randID].foodID == customerStartDisFavFoodID)
         {
             randID = Random.Range(0, Database.Instance.foodResourceList.Count);
@@ -379,32 +374,27 @@ public class CustomerController : MonoBehaviour
     {
         if (customerFaverPoint <= 0)
         {
-            Color tempColor = new Color32(0, 0, 0, 175);
-            customerIcon.color = tempColor;
+            customerIcon.color = new Color32(0, 0, 0, 175);
         }
         else if (customerFaverPoint < 1.5f)
         {
             customerIcon.sprite = Database.Instance.customerResourceList[customerID].customerAngryIcon;
-            Color tempColor = new Color32(75, 75, 75, 115);
-            customerIcon.color = tempColor;
+            customerIcon.color = new Color32(75, 75, 75, 115);
         }
         else if (customerFaverPoint < 3)
         {
             customerIcon.sprite = Database.Instance.customerResourceList[customerID].customerAngryIcon;
-            Color tempColor = new Color32(135, 135, 135, 135);
-            customerIcon.color = tempColor;
+            customerIcon.color = new Color32(135, 135, 135, 135);
         }
         else if (customerFaverPoint < 4)
         {
             customerIcon.sprite = Database.Instance.customerResourceList[customerID].customerAngryIcon;
-            Color tempColor = new Color32(185, 185, 185, 185);
-            customerIcon.color = tempColor;
+            customerIcon.color = new Color32(185, 185, 185, 185);
         }
         else if (customerFaverPoint <= 7)
         {
             customerIcon.sprite = Database.Instance.customerResourceList[customerID].customerIcon;
-            Color tempColor = new Color32(255, 255, 255, 255);
-            customerIcon.color = tempColor;
+            customerIcon.color = new Color32(255, 255, 255, 255);
         }
         else if (customerFaverPoint <= 8)
         {

@@ -343,9 +343,9 @@ public class GameController : MonoBehaviour
         {
             // Stages without conditions pick a random background and show only the high score,
             // starting at UI slot 7. Slot 8 is left free for the final score at game over.
-            int temp = Random.Range(0, Database.Instance.imageResourceList[3].imageList.Count);
+            int randomBackgroundID = Random.Range(0, Database.Instance.imageResourceList[3].imageList.Count);
 
-            gameStageBackgroundImg.sprite = Database.Instance.imageResourceList[3].imageList[temp];
+            gameStageBackgroundImg.sprite = Database.Instance.imageResourceList[3].imageList[randomBackgroundID];
 
             AddNewCondictionText(5, gameStageHighScore);
 
@@ -399,17 +399,12 @@ public class GameController : MonoBehaviour
 
     public void ShowCorrect()
     {
-        int temp = 1;
         foreach (TextConditionsUI txtCondition in gameStageTextConditionsUIList)
         {
             if (txtCondition.textConditionsUIObj != null)
             {
                 if (txtCondition.textConditionsUIObj.activeSelf)
                 {
-                    while (temp < gameStageTextConditionsList.Count) { 
-                        temp++;
-                    }
-                    
                     txtCondition.textConditionsUIAnim.SetTrigger("ShowCorrect");
                 }
             }
@@ -760,11 +755,9 @@ public class GameController : MonoBehaviour
                 firstGenerateFlyTime = 99999;
 
                 //是否生成第一隻
-                float isGenerateChance = Random.value;
-
                 // Each interval rolls once against flyGenerateChance. A miss still resets the
                 // timer, so the next try waits a full interval.
-                if (isGenerateChance < flyGenerateChance)
+                if (Random.value < flyGenerateChance)
                 {
                     int i = 0;
                     // Spawning stops at the per-wave quantity, the on-screen cap, or the stage's
@@ -793,9 +786,7 @@ public class GameController : MonoBehaviour
                 flyGenerateTime = 0;
 
                 //是否生成第二隻
-                float isGenerateChance = Random.value;
-
-                if (isGenerateChance < flyGenerateChance)
+                if (Random.value < flyGenerateChance)
                 {
                     int i = 0;
                     while (i < flyGenerateQuantity && flyInGameCount < flyInGameMax && flyQuantity > 0)
@@ -1073,26 +1064,22 @@ public class GameController : MonoBehaviour
     public void AddNewCondictionText(int textID, int gameCondition)
     {
         // Text entries come from text table 3, looked up by textID, with the value appended.
-        string tempText = Database.Instance.textTypeResourcesList[3].textResources[textID].textDetail + gameCondition.ToString();
-        gameStageTextConditionsList.Add(tempText);
+        gameStageTextConditionsList.Add(Database.Instance.textTypeResourcesList[3].textResources[textID].textDetail + gameCondition.ToString());
     }
     public void AddNewCondictionText(int textID, int textID2, string gameCondition, int gameCondition2)
     {
-        string tempText = Database.Instance.textTypeResourcesList[3].textResources[textID].textDetail + gameCondition + Database.Instance.textTypeResourcesList[3].textResources[textID2].textDetail + gameCondition2.ToString();
-        gameStageTextConditionsList.Add(tempText);
+        gameStageTextConditionsList.Add(Database.Instance.textTypeResourcesList[3].textResources[textID].textDetail + gameCondition + Database.Instance.textTypeResourcesList[3].textResources[textID2].textDetail + gameCondition2.ToString());
     }
 
     public void AddNewCondictionText(int textID, int textID2, int gameCondition, int gameCondition2)
     {
-        string tempText = Database.Instance.textTypeResourcesList[3].textResources[textID].textDetail + gameCondition + Database.Instance.textTypeResourcesList[3].textResources[textID2].textDetail + gameCondition2.ToString();
-        gameStageTextConditionsList.Add(tempText);
+        gameStageTextConditionsList.Add(Database.Instance.textTypeResourcesList[3].textResources[textID].textDetail + gameCondition + Database.Instance.textTypeResourcesList[3].textResources[textID2].textDetail + gameCondition2.ToString());
     }
 
     public void AddNewCondictionText(int textID, int textID2, int textID3, int gameCondition, int gameCondition2)
     {
         // Reads as text1 + value1 + text2 + value2 + text3.
-        string tempText = Database.Instance.textTypeResourcesList[3].textResources[textID].textDetail + gameCondition + Database.Instance.textTypeResourcesList[3].textResources[textID2].textDetail + gameCondition2.ToString() + Database.Instance.textTypeResourcesList[3].textResources[textID3].textDetail;
-        gameStageTextConditionsList.Add(tempText);
+        gameStageTextConditionsList.Add(Database.Instance.textTypeResourcesList[3].textResources[textID].textDetail + gameCondition + Database.Instance.textTypeResourcesList[3].textResources[textID2].textDetail + gameCondition2.ToString() + Database.Instance.textTypeResourcesList[3].textResources[textID3].textDetail);
     }
 
 }

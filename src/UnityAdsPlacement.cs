@@ -52,10 +52,9 @@ public class UnityAdsPlacement : MonoBehaviour
             yield return new WaitForSeconds(0.25f);
         }
 
-        ShowAdPlacementContent ad = null;
         // Content that is not a ShowAdPlacementContent becomes null here, and then nothing is
         // shown.
-        ad = Monetization.GetPlacementContent(placementId) as ShowAdPlacementContent;
+        ShowAdPlacementContent ad = Monetization.GetPlacementContent(placementId) as ShowAdPlacementContent;
 
         if (ad != null)
         {
@@ -73,8 +72,7 @@ public class UnityAdsPlacement : MonoBehaviour
             yield return new WaitForSeconds(0.25f);
         }
 
-        ShowAdPlacementContent ad = null;
-        ad = Monetization.GetPlacementContent(placementId2) as ShowAdPlacementContent;
+        ShowAdPlacementContent ad = Monetization.GetPlacementContent(placementId2) as ShowAdPlacementContent;
 
         if (ad != null)
         {
