@@ -70,7 +70,7 @@ public class CustomerController : MonoBehaviour
 
     public void SetCustomer()
     {
-        customerName.text = Database.Instance.customerResourceList[customerID].customerName + "";
+        customerName.text = Database.Instance.customerResourceList[customerID].customerName;
         CustomerImageCheck();
         customerStartFavFoodID = Database.Instance.customerResourceList[customerID].customerStartFavFoodID;
         customerStartFavFoodName.text = Database.Instance.customerResourceList[customerID].customerStartFavFoodName;
@@ -86,7 +86,7 @@ public class CustomerController : MonoBehaviour
     /// </summary>
     public void SetCustomerRandomFood()
     {
-        customerName.text = Database.Instance.customerResourceList[customerID].customerName + "";
+        customerName.text = Database.Instance.customerResourceList[customerID].customerName;
         CustomerImageCheck();
 
         int randFavFoodID = Random.Range(0, Database.Instance.foodResourceList.Count);
@@ -431,7 +431,7 @@ public class CustomerController : MonoBehaviour
         }
         else if (customerFaverPoint <= 7)
         {
-            scorePoint = scorePoint;
+            // A middle mood adds nothing.
         }
         else if (customerFaverPoint <= 8)
         {

@@ -527,7 +527,7 @@ public class GameController : MonoBehaviour
         float unrelatetToCustomerFoodCount = totalFoodCount - relateToCustomerFoodCount;
 
         //先得到比率
-        float unrelateToCustomerFoodRate = (float)(unrelatetToCustomerFoodCount / totalFoodCount * 100f);
+        float unrelateToCustomerFoodRate = unrelatetToCustomerFoodCount / totalFoodCount * 100f;
         // The cap keeps foods nobody likes or dislikes at no more than 20 of the 100 points,
         // whatever their number.
         if (unrelateToCustomerFoodRate > 20f)
@@ -556,7 +556,7 @@ public class GameController : MonoBehaviour
 
         // Only unrelated foods receive this share, so when every food relates to a customer the
         // divisor is 0 and no entry ever takes the result.
-        float unrelateToCustomerFoodPercent = unrelateToCustomerFoodRate / (float)unrelatetToCustomerFoodCount;
+        float unrelateToCustomerFoodPercent = unrelateToCustomerFoodRate / unrelatetToCustomerFoodCount;
 
         foreach (GenerateFoodList foodList in generateFoodList)
         {

@@ -63,7 +63,7 @@ public class ModeSelectControl : MonoBehaviour
         stageID = 0;
         animID = 0;
         modeID = targetID;
-        selectGameModeResources = Database.Instance.gameModeResourcesList[(modeID)];
+        selectGameModeResources = Database.Instance.gameModeResourcesList[modeID];
         // A mode with no stages leaves this at 0, and the next line then indexes stage -1 and
         // throws.
         maxstageID = selectGameModeResources.gameStageResourcesList.Count;

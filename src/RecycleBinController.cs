@@ -17,7 +17,7 @@ public class RecycleBinController : MonoBehaviour
             coll.transform.SetParent(ObjectPooler.Instance.transform);
             coll.gameObject.SetActive(false);
             StartCoroutine(CheckNewMeatSlot());
-            UIManager.Instance.UpdateScore(-(2500));
+            UIManager.Instance.UpdateScore(-2500);
 
         }
     }
