@@ -115,7 +115,7 @@ public class FlyController : MonoBehaviour
         }
     }
 
-    public void RandomSpot(Vector2 targetPos)
+    public void TurnToward(Vector2 targetPos)
     {
         if (targetPos.x < transform.localPosition.x)
         {
@@ -173,7 +173,7 @@ public class FlyController : MonoBehaviour
         if (doOneTime)
         {
             randomspot = new Vector2(Random.Range(startrandomX.x, startrandomX.y), Random.Range(0, 2) == 0 ? startrandomY.x : startrandomY.y);
-            RandomSpot(randomspot);
+            TurnToward(randomspot);
             doOneTime = false;
         }
         var step = _speed * Time.deltaTime;
