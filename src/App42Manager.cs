@@ -118,7 +118,7 @@ public class App42Manager : MonoBehaviour
 
         // This crops a 50 by 50 region from the texture's bottom-left corner and puts the pivot at
         // that corner. playerListNum picks the slot whose name and score belong to this picture.
-        FacebookScript.Instance.playerList[playerListNum].playerProfile.sprite = Sprite.Create(wwwdata.texture, new Rect(0, 0, 50, 50), new Vector2());
+        FacebookScript.Instance.playerList[playerListNum].playerProfile.sprite = Sprite.Create(wwwdata.texture, new Rect(0, 0, 50, 50), Vector2.zero);
         yield return 0;
     }
 

@@ -350,7 +350,7 @@ public class MeatController : MonoBehaviour, IPointerClickHandler, IBeginDragHan
         objBackHP = -4;
         isSpoiled = false;
         gameObject.SetActive(true);
-        transform.localScale = new Vector3(1, 1, 1); // reset scale
+        transform.localScale = Vector3.one; // reset scale
         isAddedScore = false;
         // Raycasts stay off until something else turns them back on, so a freshly set item cannot
         // be dragged right away.

@@ -30,10 +30,8 @@ namespace TMPro.Examples
                 // assigned.
                 if (SpawnType == 0)
                 {
-                    Vector3 pos = new Vector3(0, 0, 0);
-
                     GameObject go = new GameObject();
-                    go.transform.position = pos;
+                    go.transform.position = Vector3.zero;
 
                     TextMeshPro text = go.AddComponent<TextMeshPro>();
                     text.alignment = TextAlignmentOptions.Center;
@@ -43,10 +41,8 @@ namespace TMPro.Examples
                 }
                 else
                 {
-                    Vector3 pos = new Vector3(0, 0, 0);
-
                     GameObject go = new GameObject();
-                    go.transform.position = pos;
+                    go.transform.position = Vector3.zero;
 
                     TextMesh textMesh = go.AddComponent<TextMesh>();
                     // The renderer added along with the TextMesh must draw with the font's own
